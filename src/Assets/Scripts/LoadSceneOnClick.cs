@@ -1,6 +1,6 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
-public class LoadSceneOnClicl : MonoBehaviour
+public class LoadSceneOnClick : MonoBehaviour
 {
     public void LoadByIndex(int sceneIndex)
     {
