@@ -30,6 +30,7 @@ public static class Example
     };
 
     public static Player player;
+    static Camera camera;
     static GameObject[] menus;
 
     static Example() => PlayerLoop.buildScene = Build;
@@ -72,8 +73,8 @@ public static class Example
         string status = "scene " + SceneManager.GetActiveScene().buildIndex;
         if (player != null)
         {
-            Vector3 p = player.transform.position;
-            status += $", player ({p.x}, {p.y}) angle {player.transform.eulerAngles.z}, {player.score.text}";
+            Vector3 p = player.transform.position, c = camera.transform.position;
+            status += $", camera ({c.x}, {c.y}, {c.z}), player ({p.x}, {p.y}) angle {player.transform.eulerAngles.z}, {player.score.text}";
         }
         return status + "; menus: " + string.Join(", ", menus.Where(m => m.activeSelf).Select(m => m.name));
     }
@@ -116,7 +117,7 @@ public static class Example
         player.backgroundSource.loop = true;
         player.backgroundSource.Play();
 
-        var camera = new GameObject("camera").AddComponent<Camera>();
+        camera = new GameObject("camera").AddComponent<Camera>();
         camera.player = body;
         camera.offset = new Vector3(1, 1, -10);
 

@@ -108,12 +108,9 @@ public class GameTests
     public void CameraFollowsOnceThePlayersClipEnds()
     {
         Load(1);
-        var camera = PlayerLoop.objects.Select(o => o.GetComponent<Camera>()).First(c => c != null);
-        Assert.Equal(new Vector3(4, -4, -10), camera.transform.position);
-        Example.Line("D", 0.1f);
-        Assert.Equal(new Vector3(4, -4, -10), camera.transform.position);
-        Example.Line(null, 0.2f);
-        Assert.Equal(new Vector3(5, -4, -10), camera.transform.position);
+        Assert.Contains("camera (4, -4, -10)", Example.Line(null, 0));
+        Assert.Contains("camera (4, -4, -10), player (4, -5)", Example.Line("D", 0.1f));
+        Assert.Contains("camera (5, -4, -10)", Example.Line(null, 0.2f));
     }
 
     [Fact]
@@ -122,7 +119,7 @@ public class GameTests
         Load(0);
         Assert.StartsWith("scene 1,", Play("nextLevel"));
         GameOver();
-        Assert.StartsWith("scene 1, player (3, -5) angle 0, HEALTH : 5; menus: control panel", Play("restart"));
+        Assert.EndsWith("player (3, -5) angle 0, HEALTH : 5; menus: control panel", Play("restart"));
         GameOver();
         Assert.StartsWith("scene 3,", Play("LoadByIndex 3"));
         GameOver();
