@@ -53,7 +53,7 @@ public class PhoneTests : IDisposable
     public void OrientationSteersAndCalibrateSetsStraightAhead()
     {
         Connect();
-        Send(">3,1,30,0,0", () => merg.readyToRotate);
+        Send(">3,1>3,1,30,0,0", () => merg.readyToRotate); // a short packet first is skipped
         Assert.Contains("angle 330,", Example.Line(null, 0.1f));
         Example.Line("c", 0.1f);
         Send(">3,2,50,0,0", () => merg.readyToRotate);
@@ -80,6 +80,8 @@ public class PhoneTests : IDisposable
     [Fact]
     public void DisconnectClosesThePortAndEndsTheReader()
     {
+        var log = new StringWriter();
+        Console.SetOut(log);
         foreach (var close in new Action[] { () => Example.Line("z", 0.1f), () => Example.Line("disconnect", 0.1f), () => EditorApplication.isPlaying = false })
         {
             if (phone == null) Connect(); else Example.Line("x", 0.1f);
@@ -89,5 +91,6 @@ public class PhoneTests : IDisposable
             Assert.False(merg.sp.IsOpen);
             Assert.True(reader.Join(5000));
         }
+        Assert.DoesNotContain("Exception", log.ToString());
     }
 }

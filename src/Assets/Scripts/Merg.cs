@@ -84,18 +84,32 @@ public class Merg : MonoBehaviour
                 byte first;
                 string text = "";
                 string data = "";
-                first = (byte)sp.ReadByte();
-                
-                while (first != 255)
+                try
                 {
-                    text += (char)first;
                     first = (byte)sp.ReadByte();
-                    if (first == 62)
+                    
+                    while (first != 255)
                     {
-                        data = text;
-                        parseValues(data);
-                        text = "";
+                        text += (char)first;
+                        first = (byte)sp.ReadByte();
+                        if (first == 62)
+                        {
+                            data = text;
+                            try
+                            {
+                                parseValues(data);
+                            }
+                            catch (System.SystemException e)
+                            {
+                                Debug.Log("Error reading = " + e.Message);
+                            }
+                            text = "";
+                        }
                     }
+                }
+                catch (System.SystemException e)
+                {
+                    Debug.Log("Error reading = " + e.Message);
                 }
             }
         }
