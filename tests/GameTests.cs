@@ -5,7 +5,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// The jobs of the game's scripts, played through the example's scenes frame by frame.
+// The game's scripts, played through the example's scenes frame by frame.
 public class GameTests
 {
     // Scene n afresh, as loading it does, with its first frame run.

@@ -6,7 +6,7 @@ using System.Threading;
 using UnityEditor;
 using Xunit;
 
-// Jobs 10 to 13: the phone, fed by stubs/phone, reaches Merg through the real serial port.
+// The phone, fed by stubs/phone, reaches Merg through the real serial port.
 public class PhoneTests : IDisposable
 {
     const string Port = "/dev/cu.Bluetooth-Incoming-Port";
