@@ -280,7 +280,7 @@ public class Player : MonoBehaviour
     {
         if (test == false)
         {
-            RaycastHit2D hit = Physics2D.Raycast((Vector2)transform.position, direction.normalized, 1.0f);
+            RaycastHit2D hit = Physics2D.Raycast(transform.position, direction.normalized, 1.0f);
 
             if (hit.collider != null)
             {
@@ -307,7 +307,7 @@ public class Player : MonoBehaviour
 
     void SoundEffectsInstants()
     {
-        float rand = (int)Random.Range(0.0f, 6.0f);
+        float rand = Random.Range(0.0f, 6.0f);
         soundEffects.clip = (AudioClip)instansContainer[(int)rand];
         soundEffects.Play();
     }
