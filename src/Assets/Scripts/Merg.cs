@@ -83,7 +83,6 @@ public class Merg : MonoBehaviour
             {
                 byte first;
                 string text = "";
-                string data = "";
                 try
                 {
                     first = (byte)sp.ReadByte();
@@ -94,10 +93,9 @@ public class Merg : MonoBehaviour
                         first = (byte)sp.ReadByte();
                         if (first == 62)
                         {
-                            data = text;
                             try
                             {
-                                parseValues(data);
+                                parseValues(text);
                             }
                             catch (System.SystemException e)
                             {
