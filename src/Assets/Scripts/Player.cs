@@ -389,18 +389,18 @@ public class Player : MonoBehaviour
         {
             Debug.Log("ITS A WALL");
 
-            Vector3 h = new Vector3(hit.point.x, hit.point.y, 0f);
-            Vector3 temp = h - transform.position;
-            Debug.Log(temp.magnitude);
+            Vector3 wallPoint = new Vector3(hit.point.x, hit.point.y, 0f);
+            Vector3 toWall = wallPoint - transform.position;
+            Debug.Log(toWall.magnitude);
 
             Debug.DrawRay(transform.position, dir * 3, Color.red);
-            if (temp.magnitude >= 0 & temp.magnitude < 1f)
+            if (toWall.magnitude >= 0 & toWall.magnitude < 1f)
                 state = 7;
-            else if (temp.magnitude >= 1f & temp.magnitude <= 1.5f)
+            else if (toWall.magnitude >= 1f & toWall.magnitude <= 1.5f)
                 state = 1;
-            else if (temp.magnitude > 1.5f & temp.magnitude <= 2.5f)
+            else if (toWall.magnitude > 1.5f & toWall.magnitude <= 2.5f)
                 state = 5;
-            else if (temp.magnitude > 2.5f & temp.magnitude <= 3.5f)
+            else if (toWall.magnitude > 2.5f & toWall.magnitude <= 3.5f)
                 state = 6;
 
         }
