@@ -36,11 +36,11 @@ public class Merg : MonoBehaviour
 
     }
 
-    public void parseValues(string av)
+    public void parseValues(string packet)
     {
-        string[] values = av.Split(',');
-        string sta = values[0].Remove(0, 1);
-        sensor = float.Parse(sta);
+        string[] values = packet.Split(',');
+        string sensorText = values[0].Remove(0, 1);
+        sensor = float.Parse(sensorText);
         if (sensor == ORIENT)
         {
             rotateX = float.Parse(values[2]);
